@@ -1,0 +1,7 @@
+namespace com.evrivo.lib.BlazorComponents.FluentUI.Inputs.Adresse;
+
+public enum ETypeRequete
+{
+    Municipality,
+    Adresse,
+}
