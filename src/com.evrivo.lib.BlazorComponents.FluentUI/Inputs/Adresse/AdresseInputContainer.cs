@@ -45,7 +45,7 @@ public class AdresseInputContainer : ComponentBase
         this.BoundValue.Latitude = localisation.Latitude;
         this.BoundValue.Longitude = localisation.Longitude;
         this.BoundValue.Precision = localisation.Precision;
-        this.Events?.Invoke(this, EventArgs.Empty);
+        this.BoundValue = this.Value;
         StateHasChanged();
     }
 }
