@@ -7,7 +7,8 @@ using System.Text;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 
-var rows = File.ReadLines(Path.Combine(AppContext.BaseDirectory, "adresses.csv")).Skip(1).Select(l => l.Split(';')).ToArray();
+var rows = File.ReadLines(Path.Combine(AppContext.BaseDirectory, "adresses.csv")).Skip(1).Select(l => l.Split(';'))
+    .Select(r => r.Append(Fold($"{r[1]} {r[2]} {r[3]}")).ToArray()).ToArray(); // r[6] : texte cherché, replié une fois
 
 var app = WebApplication.Create(args);
 app.MapGet("/geocodage/search", (string q, string type, int? limit, string postcode, string city) =>
@@ -17,7 +18,7 @@ app.MapGet("/geocodage/search", (string q, string type, int? limit, string postc
     var words = Fold(q).Split(' ', StringSplitOptions.RemoveEmptyEntries);
     var features = rows
         .Where(r => (type == null || r[0] == type) && (postcode == null || r[2] == postcode) && (city == null || r[3] == city))
-        .Where(r => words.All(w => Fold($"{r[1]} {r[2]} {r[3]}").Contains(w)))
+        .Where(r => words.All(w => r[6].Contains(w)))
         .Take(limit ?? 10)
         .Select(r => new
         {
