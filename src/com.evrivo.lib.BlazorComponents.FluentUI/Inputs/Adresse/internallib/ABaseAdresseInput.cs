@@ -13,7 +13,7 @@ namespace com.evrivo.lib.BlazorComponents.FluentUI.Inputs.Adresse.internallib;
 public abstract class ABaseAdresseInput : ComponentBase, IDisposable
 {
     private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
-    private HttpStatusCode? _lasStatusCode;
+    private HttpStatusCode? _lastStatusCode;
 
     [Parameter]
     public string Label { get; set; }
@@ -66,9 +66,9 @@ public abstract class ABaseAdresseInput : ComponentBase, IDisposable
     /// Style inline du composant Autocomplete
     /// </summary>
     private string _style => new StyleBuilder(Style)
-        .AddStyle("border", "1px solid #ffab70", this._lasStatusCode == HttpStatusCode.TooManyRequests)
-        .AddStyle("border", "1px solid #ff8888", this._lasStatusCode == HttpStatusCode.BadRequest)
-        .AddStyle("border-radius", "5px", this._lasStatusCode is HttpStatusCode.BadRequest or HttpStatusCode.TooManyRequests)
+        .AddStyle("border", "1px solid #ffab70", this._lastStatusCode == HttpStatusCode.TooManyRequests)
+        .AddStyle("border", "1px solid #ff8888", this._lastStatusCode == HttpStatusCode.BadRequest)
+        .AddStyle("border-radius", "5px", this._lastStatusCode is HttpStatusCode.BadRequest or HttpStatusCode.TooManyRequests)
         .Build();
 
     /// <summary>
@@ -83,7 +83,7 @@ public abstract class ABaseAdresseInput : ComponentBase, IDisposable
         var items = new OptionList<LocalisationData>();
         try
         {
-            (this._lasStatusCode, items) = await this.GeoPfApiService.Search(query, requeteType, filter, this._cancellationTokenSource.Token);
+            (this._lastStatusCode, items) = await this.GeoPfApiService.Search(query, requeteType, filter, this._cancellationTokenSource.Token);
         }
         catch (TaskCanceledException){}
         return items;
