@@ -86,7 +86,7 @@ internal class GeoPfApiService
 
         foreach (var item in responseObj.Features ?? new List<GeoPfFeature>())
         {
-            var plage = new LocalisationData
+            var localisation = new LocalisationData
             {
                 Libelle = localisationPrecision == ELocalisationPrecision.Adresse ? item.Properties.Name : null,
                 CodePostal = item.Properties.Postcode,
@@ -97,8 +97,8 @@ internal class GeoPfApiService
             };
             items.Add(new OptionItem<LocalisationData>
             {
-                Value = plage,
-                Text = string.Join(' ',[plage.Libelle, plage.CodePostal, plage.Ville]).Trim()
+                Value = localisation,
+                Text = string.Join(' ',[localisation.Libelle, localisation.CodePostal, localisation.Ville]).Trim()
             });
         }
 
