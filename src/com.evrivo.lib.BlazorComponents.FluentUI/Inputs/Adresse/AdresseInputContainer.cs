@@ -30,7 +30,7 @@ public class AdresseInputContainer : ComponentBase
         __builder.OpenComponent<CascadingValue<AdresseInputContainer>>(0);
         __builder.AddComponentParameter(1, "Value", this);
         __builder.AddComponentParameter(2, "IsFixed", true);
-        __builder.AddComponentParameter(3, "Name", "CascadingValueAdresseInputContainer");
+        __builder.AddComponentParameter(3, "Name", CascadingValueAdresseInputContainer);
         __builder.AddAttribute(4, "ChildContent", (RenderFragment)(__builder2 =>
         {
             __builder2.AddContent(5, this.ChildContent);
