@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using com.evrivo.lib.BlazorComponents.Models.ComponentDatas;
 using Hydra.Http;
@@ -41,7 +42,7 @@ internal class GeoPfApiService
         public string City { get; set; }
     }
 
-    internal async Task<Tuple<HttpStatusCode?, OptionList<LocalisationData>>> Search(string query, ETypeRequete requeteType, AdresseContent filter, System.Threading.CancellationToken token = default(System.Threading.CancellationToken))
+    internal async Task<Tuple<HttpStatusCode?, OptionList<LocalisationData>>> Search(string query, ETypeRequete requeteType, AdresseContent filter, CancellationToken token = default)
     {
         if (string.IsNullOrEmpty(query) || query.Trim().Length < 3)
             return new Tuple<HttpStatusCode?, OptionList<LocalisationData>>(null, new OptionList<LocalisationData>());
