@@ -131,7 +131,7 @@ public abstract class ABaseAdresseInput : ComponentBase, IDisposable
         __builder.AddComponentParameter(12, "ImmediateDelay", AdresseInputConfig.Delay);
         __builder.AddComponentParameter(13, "SelectedOptionChanged", EventCallback.Factory.Create<OptionItem<LocalisationData>>(this, (OptionItem<LocalisationData> option) => this.SelectedOptionChanged(option)));
         __builder.AddComponentParameter(14, "Value", "null");
-        __builder.AddComponentParameter(15, "SelectedOption", (OptionItem<LocalisationData>)null);
+        __builder.AddComponentParameter(15, "SelectedOption", null);
         __builder.AddComponentParameter(16, "ChangeOnEnterOnly", false);
         __builder.AddComponentParameter(17, "Autofocus", Autofocus);
         __builder.AddComponentParameter(18, "AutoComplete", "off");
