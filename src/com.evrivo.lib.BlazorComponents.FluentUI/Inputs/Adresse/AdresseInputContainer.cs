@@ -1,5 +1,6 @@
 using System;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace com.evrivo.lib.BlazorComponents.FluentUI.Inputs.Adresse;
 
@@ -25,7 +26,7 @@ public class AdresseInputContainer : ComponentBase
     public EventCallback<AdresseContent> ValueChanged { get; set; }
     internal event EventHandler Events;
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<CascadingValue<AdresseInputContainer>>(0);
         __builder.AddComponentParameter(1, "Value", this);

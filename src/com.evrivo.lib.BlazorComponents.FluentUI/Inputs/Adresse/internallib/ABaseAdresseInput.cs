@@ -5,6 +5,7 @@ using com.evrivo.lib.BlazorComponents.Helpers;
 using com.evrivo.lib.BlazorComponents.Models;
 using com.evrivo.lib.BlazorComponents.Models.ComponentDatas;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.FluentUI.AspNetCore.Components;
 using System.Net;
 
@@ -114,7 +115,7 @@ public abstract class ABaseAdresseInput : ComponentBase, IDisposable
         };
     }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<FluentAutocomplete<OptionItem<LocalisationData>>>(0);
         __builder.AddComponentParameter(1, "Label", Label);
