@@ -106,12 +106,12 @@ public abstract class ABaseAdresseInput : ComponentBase, IDisposable
 
     protected static RenderFragment GetTemplate(string content)
     {
-        return arg =>
+        return builder =>
         {
             //les saut de ligne dans le content ne passe pas!
-            arg.OpenElement(23, "span");
-            arg.AddContent(24, content);
-            arg.CloseElement();
+            builder.OpenElement(23, "span");
+            builder.AddContent(24, content);
+            builder.CloseElement();
         };
     }
 
